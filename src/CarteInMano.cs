@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CarteInMano : MonoBehaviour {
+
+    /// <summary>
+    /// Every child counts as a card, placeholders included.
+    /// </summary>
+    public int ConteggioCarte()
+    {
+        int conteggio = gameObject.transform.childCount;
+        return conteggio;
+    }
+}
