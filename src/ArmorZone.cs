@@ -54,10 +54,23 @@ public class ArmorZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoi
 
     void Equipaggia(PointerEventData eventData)
     {
+        Equipaggia(eventData.pointerDrag.gameObject);
+        // The placeholder goes before the dragged card is destroyed, so no gap is left in the
+        // hand.
+        eventData.pointerDrag.gameObject.GetComponent<DraggableCard>().DestroyPlaceholder();
+
+        GameObject.Destroy(eventData.pointerDrag.gameObject);
+    }
+
+    /// <summary>
+    /// Also called by UseCard for the mask, which is equipped straight from the board.
+    /// </summary>
+    public void Equipaggia(GameObject carta)
+    {
         SoundManager.instance.PlaySound(equip);
         // The dragged card is cloned under the slot; the copy, not the original, becomes the
         // equipped card.
-        GameObject myCopy = Instantiate(eventData.pointerDrag.gameObject, gameObject.transform) as GameObject;
+        GameObject myCopy = Instantiate(carta, gameObject.transform) as GameObject;
 
         // Everything but the defense badge is made fully transparent, so the equipped card shows
         // only its defense value.
@@ -74,12 +87,6 @@ public class ArmorZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoi
         // The copy can no longer be played as a hand card.
         myCopy.GetComponent<UseCard>().enabled = false;
         myCopy.GetComponent<DisplayCard>().InMano = false;
-        // The placeholder goes before the dragged card is destroyed, so no gap is left in the
-        // hand.
-        eventData.pointerDrag.gameObject.GetComponent<DraggableCard>().DestroyPlaceholder();
-
-        GameObject.Destroy(eventData.pointerDrag.gameObject);
-
     }
 
     public void Click()

@@ -189,6 +189,7 @@ public class Menu : MonoBehaviour {
 		// logica salvataggio noAds cosi cancella pubblicità e lascia logo ai bordi dei pulsanti
 		operation.WriteNoAds();
 		// richiamo controllo ads cosi elimino add banner da manager
+		ControlloAds();
 		acquistoPanel.SetActive(true);
 		// stringa che dice che ha acquistato
 		acquistoPanelText.text=LocalizationService.Instance.GetTextByKey("thanks_purchace")+"\n=)";

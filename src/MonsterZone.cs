@@ -255,7 +255,7 @@ public class MonsterZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IP
         if (UnityEngine.Random.value < 0.2f)
         { //20% di essere stato colpito malamente
             SoundManager.instance.PlaySound(poisoned);
-            gManager.GetComponent<GameManager>().ChangeStatus("merchantPoison");
+            gManager.GetComponent<GameManager>().ChangeStatus("avvelenato");
         }
 
         this.gameObject.tag = "CarteNull"; // su elimino carta che diviene car null
