@@ -332,7 +332,7 @@ public class DungeonTests : GameTest
     public void TheKeyOpensTheLockedStairs()
     {
         GameManager gm = Play();
-        while (!Slots().Any(d => d.card.tipo == Card.Tipo.ScalaClosed))
+        for (int i = 0; i < 200 && !Slots().Any(d => d.card.tipo == Card.Tipo.ScalaClosed); i++)
         {
             gm.ResetScene();
             Dealt();

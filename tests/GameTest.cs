@@ -43,7 +43,7 @@ public abstract class GameTest
         OpenMenu();
         Click("StartButton", 0.1f);
         Click(mode == 0 ? "ModePanel/Normal" : "ModePanel/Challenge", 0.8f);
-        while (GameObject.Find("CardBoard") == null) Engine.Frame();
+        for (int frames = 0; frames < 500 && GameObject.Find("CardBoard") == null; frames++) Engine.Frame();
         Dealt();
         return GM;
     }
@@ -57,7 +57,7 @@ public abstract class GameTest
     protected static void Dealt()
     {
         List<Transform> old = Board.Cast<Transform>().ToList();
-        do Engine.Frame(); while (Board.childCount < 12 || Board.Cast<Transform>().Any(old.Contains));
+        for (int frames = 0; frames < 500 && (Board.childCount < 12 || Board.Cast<Transform>().Any(old.Contains)); frames++) Engine.Frame();
     }
 
     /// <summary>After Dealt: the first card slots get these cards, the others empty rooms; then play resumes.</summary>
