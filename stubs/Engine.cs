@@ -76,12 +76,12 @@ namespace UnityEngine
             } while (started);
             foreach (MonoBehaviour b in Behaviours())
                 if (b.started && b.enabled && b.gameObject.activeInHierarchy) Call(b, "Update");
-            foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
+            foreach (var due in invokes.Where(i => Due(i.time)).ToList())
             {
                 invokes.Remove(due);
                 if (!due.behaviour.destroyed) Call(due.behaviour, due.method);
             }
-            foreach (var due in coroutines.Where(c => c.time <= Time.time).ToList())
+            foreach (var due in coroutines.Where(c => Due(c.time)).ToList())
             {
                 coroutines.Remove(due);
                 Step(due.behaviour, due.routine);
@@ -90,6 +90,9 @@ namespace UnityEngine
             if (pendingScene != null) LoadPendingScene();
             down.Clear();
         }
+
+        // Time adds up in float steps, so a time that falls on a frame is due on that frame.
+        static bool Due(float time) { return time <= Time.time + 0.0001f; }
 
         static void LoadPendingScene()
         {
