@@ -127,7 +127,7 @@ public static class Program
             return "[" + go.name + "]" + (label != null && label.text != "" ? " " + label.text : "") + (button.interactable ? "" : " (locked)");
         }
         if (slider != null) return go.name + ": " + slider.value + "/" + slider.maxValue;
-        if (text != null && text.text != "" && text.color.a > 0f) return go.name + ": " + text.text;
+        if (text != null && text.text != "" && text.color.a > 0f) return go.name + ": " + text.text.Replace("\n", " ");
         if (image != null && image.sprite != null && go.GetComponent<AutoDistruzione>() != null) return "Reward: " + image.sprite.name;
         return null;
     }
