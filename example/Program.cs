@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Help = "commands: click PATH | drag PATH PATH | slide PATH VALUE | back | wait SECONDS | quit";
+    const string Help = "commands: click PATH [SECONDS] | drag PATH PATH | slide PATH VALUE | back | wait SECONDS | quit";
 
     public static void Main(string[] args)
     {
@@ -31,6 +31,7 @@ public static class Program
             switch (w[0] + "/" + w.Length)
             {
                 case "click/2": Click(w[1]); break;
+                case "click/3": Click(w[1]); seconds = float.Parse(w[2], CultureInfo.InvariantCulture); break;
                 case "drag/3": Drag(w[1], w[2]); break;
                 case "slide/3": Slide(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
                 case "back/1": Engine.PressKey(KeyCode.Escape); break;
