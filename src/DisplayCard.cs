@@ -243,12 +243,12 @@ public class DisplayCard : MonoBehaviour
     }
 
     /// <summary>
-    /// Nothing happens for cards in hand, armour cards, or outside the player's turn. A face-up
+    /// Nothing happens for cards in hand, armour cards, emptied slots, or outside the player's turn. A face-up
     /// card acts by type, and a face-down card is flipped and ends the turn.
     /// </summary>
     public void Click()
     {
-        if (this.InMano == false && gameObject.tag != "CartaArmor" && gManager.GetComponent<GameManager>().TurnoPlayer == true)
+        if (this.InMano == false && gameObject.tag != "CartaArmor" && gameObject.tag != "CarteNull" && gManager.GetComponent<GameManager>().TurnoPlayer == true)
         {
             if (Flipped == true)
             {

@@ -835,10 +835,12 @@ public class GameManager : MonoBehaviour
                             // Unity's Destroy takes effect at the end of the frame, so the
                             // shield's protection can still be read on the next line. Damage past
                             // the shield carries over: protection 2 against attack 5 leaves -3,
-                            // which costs 3 health.
+                            // which costs 3 health. The broken shield is back to 0 once charged, so
+                            // a second monster this turn costs only its own attack.
                             Destroy(shieldFind.gameObject);
                             int attaccoRimasto = Mathf.Abs(shieldFind.gameObject.GetComponent<DisplayCard>().protezione);
                             Vita -= attaccoRimasto;
+                            shieldFind.gameObject.GetComponent<DisplayCard>().protezione = 0;
                             if (!niceEffect3)
                             {
                                 niceEffect3 = true;
@@ -960,6 +962,8 @@ public class GameManager : MonoBehaviour
                     childCarteScena.gameObject.GetComponent<DisplayCard>().frontCard.SetActive(false);
                     childCarteScena.gameObject.GetComponent<DisplayCard>().backCard.SetActive(false);
                     childCarteScena.gameObject.tag = "CarteNull";
+                    Achievements.instance.CarteGirate();
+                    cardTurned++;
                 }
                 else if (childCarteScena.gameObject.GetComponent<DisplayCard>().card.tipo.ToString() == "Mostro")
                 {
@@ -970,8 +974,6 @@ public class GameManager : MonoBehaviour
                 {
                     childCarteScena.gameObject.GetComponent<DisplayCard>().GiraCarta(false);
                 }
-                Achievements.instance.CarteGirate();
-                cardTurned++;
             }
         }
         CheckMonster(false);

@@ -45,12 +45,12 @@ public class MonsterZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IP
 	#region IDropHandler implementation
 
 	/// <summary>
-	/// The outer check needs both a hand card and a flipped target; drops on cards still face down
-	/// do nothing here.
+	/// The outer check needs both a hand card and a flipped target that is still on the board; drops
+	/// on cards still face down or on emptied slots do nothing here.
 	/// </summary>
 	public void OnDrop (PointerEventData eventData)	{
 		// mostro in fase di attacco
-		if(eventData.pointerDrag.tag == "CarteInMano" && gameObject.GetComponent<DisplayCard>().Flipped){
+		if(eventData.pointerDrag.tag == "CarteInMano" && gameObject.GetComponent<DisplayCard>().Flipped && gameObject.tag != "CarteNull"){
 
 			switch(gameObject.GetComponent<DisplayCard>().card.tipo.ToString()){
 

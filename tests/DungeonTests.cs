@@ -138,6 +138,19 @@ public class DungeonTests : GameTest
         Assert.Contains("[ArmorZone]\n  0: DEF 5", Output(Program.PrintScreen));
     }
 
+    [Fact] // job 9: an emptied slot
+    public void TappingAnEmptiedSlotTakesNothing()
+    {
+        GameManager gm = Play();
+        DisplayCard[] s = Put("dagger", "coin");
+        Take(s[0]);
+        Take(s[1]);
+        Click(P(s[0]));
+        Click(P(s[1]));
+        Assert.Equal(new[] { "Dagger" }, HandNames());
+        Assert.Equal(1, gm.Coin);
+    }
+
     [Fact] // job 10
     public void FoodPotionsAndTheTorchAreUsedFromTheHand()
     {
@@ -175,6 +188,17 @@ public class DungeonTests : GameTest
         Assert.Equal("CarteScena", s[5].tag);
         Assert.Contains(T("assorbFulmini"), Infos());
         Assert.Equal(1, gm.monstersKilled);
+    }
+
+    [Fact] // job 10: the torch's count
+    public void TheTorchCountsEachTurnedCardOnce()
+    {
+        GameManager gm = Play();
+        DisplayCard[] s = Put("torch", "rat", "alarm");
+        Take(s[0]);
+        int turned = gm.cardTurned + Slots().Count(d => !d.Flipped);
+        Click("HandBoard/0");
+        Assert.Equal(turned, gm.cardTurned);
     }
 
     [Fact] // job 11
@@ -228,6 +252,19 @@ public class DungeonTests : GameTest
         Assert.Equal("+492", Find<Text>("ExpGained").text);
     }
 
+    [Fact] // job 11: a killed monster's slot
+    public void AWeaponDroppedOnAnEmptiedSlotDoesNothing()
+    {
+        GameManager gm = Play();
+        DisplayCard[] s = Put("dagger", "rat");
+        Take(s[0]);
+        Click(P(s[1]));
+        Drag("HandBoard/0", P(s[1]));
+        Drag("HandBoard/0", P(s[1]));
+        Assert.Equal(1, gm.monstersKilled);
+        Assert.Equal(2, Hand.GetChild(0).GetComponent<DisplayCard>().usi);
+    }
+
     [Fact] // job 12
     public void RevealedMonstersStrikeFromTheNextTurnAndTheShieldTakesTheBlowFirst()
     {
@@ -242,6 +279,21 @@ public class DungeonTests : GameTest
         Assert.Equal(0, GameObject.Find("ArmorZone").transform.childCount);
         Click(P(s[3]));
         Assert.Equal(5, gm.Vita);
+    }
+
+    [Fact] // job 12: a shield broken by the first of two strikes
+    public void ABrokenShieldChargesItsOverflowOnce()
+    {
+        GameManager gm = Play();
+        DisplayCard[] s = Put("bat", "rat", "shield");
+        Click(P(s[0]));
+        Click(P(s[1]));
+        Take(s[2]);
+        Drag("HandBoard/0", "ArmorZone");
+        GameObject.Find("ArmorZone").transform.GetChild(0).GetComponent<DisplayCard>().protezione = 1;
+        int vita = gm.Vita;
+        Click(P(s[3]));
+        Assert.Equal(vita - 2, gm.Vita);
     }
 
     [Fact] // job 12: poison counts, hunger and auto-food
