@@ -42,41 +42,55 @@ public static class Scenes
         menu.modePanel = Panel("ModePanel", c);
         GameObject loading = Panel("LoadingPanel", c);
         loading.AddComponent<LoadingPanel>().tipText = Label("Tip", loading.transform);
-        menu.startButton = Btn("StartButton", c, "Play", () => menu.modePanel.SetActive(true)).gameObject;
-        Btn("Normal", menu.modePanel.transform, "Normal", menu.IniziaGioco, () => loading.SetActive(true));
-        Btn("Challenge", menu.modePanel.transform, "Challenge", menu.IniziaGiocoRM, () => loading.SetActive(true));
+        menu.startButton = Btn("StartButton", c, "play", () => menu.modePanel.SetActive(true)).gameObject;
+        Btn("Normal", menu.modePanel.transform, "normal", menu.IniziaGioco, () => loading.SetActive(true));
+        Btn("Challenge", menu.modePanel.transform, "challenge", menu.IniziaGiocoRM, () => loading.SetActive(true));
 
         menu.impostazioniPanel = Panel("SettingsPanel", c);
-        Btn("SettingsButton", c, "Settings", () => menu.impostazioniPanel.SetActive(true));
+        Btn("SettingsButton", c, "settings", () => menu.impostazioniPanel.SetActive(true));
         SettingsControls(menu.impostazioniPanel.transform, out settings.sliderVolumeGeneral, out settings.sliderVolumeMusic,
             settings.Volume, settings.VolumeMusic, settings.AutoFood, out settings.autoFood);
         settings.click = Clip("click");
-        Btn("ENG", menu.impostazioniPanel.transform, "English", () => settings.ChangeIdioma("ENG"));
-        Btn("ITA", menu.impostazioniPanel.transform, "Italiano", () => settings.ChangeIdioma("ITA"));
-        Btn("SPA", menu.impostazioniPanel.transform, "Español", () => settings.ChangeIdioma("SPA"));
-        Btn("Close", menu.impostazioniPanel.transform, "Close", settings.SaveSettings, () => menu.impostazioniPanel.SetActive(false));
+        Label("Text", Btn("ENG", menu.impostazioniPanel.transform, null, () => settings.ChangeIdioma("ENG")).transform).text = "English";
+        Label("Text", Btn("ITA", menu.impostazioniPanel.transform, null, () => settings.ChangeIdioma("ITA")).transform).text = "Italiano";
+        Label("Text", Btn("SPA", menu.impostazioniPanel.transform, null, () => settings.ChangeIdioma("SPA")).transform).text = "Español";
+        Btn("Close", menu.impostazioniPanel.transform, "close", settings.SaveSettings, () => menu.impostazioniPanel.SetActive(false));
 
-        menu.noAds = RemoveAds("NoAdsButton", c, "Remove ads", menu);
-        menu.noAdsRestore = RemoveAds("RestoreButton", c, "Restore purchase", menu);
+        menu.noAds = RemoveAds("NoAdsButton", c, "remove_ads", menu);
+        menu.noAdsRestore = RemoveAds("RestoreButton", c, "restore_purchase", menu);
         menu.acquistoPanel = Panel("PurchasePanel", c);
         menu.acquistoPanelText = Label("Message", menu.acquistoPanel.transform);
-        Btn("Close", menu.acquistoPanel.transform, "Close", () => menu.acquistoPanel.SetActive(false));
+        Btn("Close", menu.acquistoPanel.transform, "close", () => menu.acquistoPanel.SetActive(false));
         menu.ratePanel = Panel("RatePanel", c);
-        Label("Message", menu.ratePanel.transform, "Do you like the game? Rate it!");
-        Btn("Close", menu.ratePanel.transform, "Close", () => menu.ratePanel.SetActive(false));
+        Label("Message", menu.ratePanel.transform, "rate_game");
+        Btn("Close", menu.ratePanel.transform, "close", () => menu.ratePanel.SetActive(false));
         menu.scontoPanel = Panel("DiscountPanel", c);
-        Label("Message", menu.scontoPanel.transform, "Remove ads at a discount!");
-        RemoveAds("NoAdsButton", menu.scontoPanel.transform, "Remove ads", menu);
-        Btn("Close", menu.scontoPanel.transform, "Close", () => menu.scontoPanel.SetActive(false));
+        Label("Message", menu.scontoPanel.transform, "discount");
+        RemoveAds("NoAdsButton", menu.scontoPanel.transform, "remove_ads", menu);
+        Btn("Close", menu.scontoPanel.transform, "close", () => menu.scontoPanel.SetActive(false));
 
         menu.statsPanel = Panel("StatsPanel", c);
-        Label("Title", menu.statsPanel.transform, "Stats");
-        menu.statsButton = Btn("StatsButton", c, "Stats", () => menu.statsPanel.SetActive(true)).gameObject;
+        StatsPanel stats = menu.statsPanel.AddComponent<StatsPanel>();
+        Label("Title", menu.statsPanel.transform, "stats");
+        stats.partiteText = Label("GamesLabel", menu.statsPanel.transform);
+        stats.partiteValue = Label("Games", menu.statsPanel.transform);
+        stats.killsText = Label("KillsLabel", menu.statsPanel.transform);
+        stats.killsValue = Label("Kills", menu.statsPanel.transform);
+        stats.carteText = Label("TurnedLabel", menu.statsPanel.transform);
+        stats.carteValue = Label("Turned", menu.statsPanel.transform);
+        stats.tempoText = Label("TimeLabel", menu.statsPanel.transform);
+        stats.tempoValue = Label("Time", menu.statsPanel.transform);
+        stats.record = Label("RecordLabel", menu.statsPanel.transform);
+        stats.recordValue = Label("Record", menu.statsPanel.transform);
+        stats.punti = Label("PointsLabel", menu.statsPanel.transform);
+        stats.puntiValue = Label("Points", menu.statsPanel.transform);
+        Btn("Close", menu.statsPanel.transform, "close", () => menu.statsPanel.SetActive(false));
+        menu.statsButton = Btn("StatsButton", c, "stats", () => menu.statsPanel.SetActive(true)).gameObject;
         menu.leaderboardPanel = Panel("LeaderboardPanel", c);
-        Btn("Normal", menu.leaderboardPanel.transform, "Normal", menu.ShowLeaderBoard);
-        Btn("Challenge", menu.leaderboardPanel.transform, "Challenge", menu.ShowLeaderBoardRM);
-        menu.leaderboardButton = Btn("LeaderboardButton", c, "Leaderboards", () => menu.leaderboardPanel.SetActive(true)).gameObject;
-        menu.achievementButton = Btn("AchievementsButton", c, "Achievements", menu.ShowAchievement).gameObject;
+        Btn("Normal", menu.leaderboardPanel.transform, "normal", menu.ShowLeaderBoard);
+        Btn("Challenge", menu.leaderboardPanel.transform, "challenge", menu.ShowLeaderBoardRM);
+        menu.leaderboardButton = Btn("LeaderboardButton", c, "leaderboards", () => menu.leaderboardPanel.SetActive(true)).gameObject;
+        menu.achievementButton = Btn("AchievementsButton", c, "achievements", menu.ShowAchievement).gameObject;
         menu.blackScreen = Panel("BlackScreen", c);
     }
 
@@ -91,7 +105,7 @@ public static class Scenes
         Transform c = canvas.transform;
         CheckInternet check = camera.AddComponent<CheckInternet>();
         check.connectPanel = Panel("ConnectPanel", c);
-        Label("Message", check.connectPanel.transform, "No internet connection");
+        Label("Message", check.connectPanel.transform, "no_connection");
 
         GameObject manager = Obj("GameManager");
         GameManager gm = manager.AddComponent<GameManager>();
@@ -180,7 +194,7 @@ public static class Scenes
             buy.costText = Label("Cost", item.transform);
             item.AddComponent<Button>().onClick.AddListener(buy.BuyCard);
         }
-        Btn("Close", gm.merchantPanel.transform, "Close", merchant.ClosePanel);
+        Btn("Close", gm.merchantPanel.transform, "close", merchant.ClosePanel);
 
         gm.deadPanel = Panel("DeadPanel", c);
         DeadPanel dead = gm.deadPanel.AddComponent<DeadPanel>();
@@ -199,19 +213,19 @@ public static class Scenes
         dead.deadSound = Clip("dead");
         dead.winSound = Clip("win");
         dead.statsEffect = Clip("stats");
-        Btn("MenuButton", gm.deadPanel.transform, "Main menu", dead.MainMenu);
+        Btn("MenuButton", gm.deadPanel.transform, "main_menu", dead.MainMenu);
 
         GameObject settingsRoot = Obj("Settings", c);
         ImpostazioniGioco settings = settingsRoot.AddComponent<ImpostazioniGioco>();
         settings.gManager = manager;
         settings.ImpostazioniGiocoPanel = settingsRoot;
         settings.click = Clip("click");
-        Btn("SettingsButton", settingsRoot.transform, "Settings", settings.ShowImpostazioniGioco);
+        Btn("SettingsButton", settingsRoot.transform, "settings", settings.ShowImpostazioniGioco);
         settings.ImpostazioniPanel = Panel("SettingsPanel", settingsRoot.transform);
         SettingsControls(settings.ImpostazioniPanel.transform, out settings.sliderVolumeGeneral, out settings.sliderVolumeMusic,
             settings.Volume, settings.VolumeMusic, settings.AutoFood, out settings.autoFood);
-        Btn("Close", settings.ImpostazioniPanel.transform, "Close", settings.ClosePanelImpostazioniGioco);
-        Btn("MainMenu", settings.ImpostazioniPanel.transform, "Main menu", settings.MainMenu);
+        Btn("Close", settings.ImpostazioniPanel.transform, "close", settings.ClosePanelImpostazioniGioco);
+        Btn("MainMenu", settings.ImpostazioniPanel.transform, "main_menu", settings.MainMenu);
     }
 
     static GameObject CardPrefab(Dictionary<string, Card> cards)
@@ -342,9 +356,9 @@ public static class Scenes
         return camera;
     }
 
-    static GameObject RemoveAds(string name, Transform parent, string label, Menu menu)
+    static GameObject RemoveAds(string name, Transform parent, string key, Menu menu)
     {
-        Button button = Btn(name, parent, label);
+        Button button = Btn(name, parent, key);
         IAPButton iap = button.gameObject.AddComponent<IAPButton>();
         iap.productId = "remove_ads";
         iap.onPurchaseComplete.AddListener(menu.NoADS);
@@ -378,18 +392,19 @@ public static class Scenes
         return Obj(name, parent).AddComponent<Image>();
     }
 
-    static Text Label(string name, Transform parent, string text = "")
+    /// <summary>A text; with a key, UILocalizzazione writes it in the current language.</summary>
+    static Text Label(string name, Transform parent, string key = "")
     {
         Text label = Obj(name, parent).AddComponent<Text>();
-        label.text = text;
+        if (key != "") label.gameObject.AddComponent<UILocalizzazione>()._key = key;
         return label;
     }
 
-    static Button Btn(string name, Transform parent, string label, params UnityAction[] calls)
+    static Button Btn(string name, Transform parent, string key, params UnityAction[] calls)
     {
         Button button = Obj(name, parent).AddComponent<Button>();
         foreach (UnityAction call in calls) button.onClick.AddListener(call);
-        if (label != null) Label("Text", button.transform, label);
+        if (key != null) Label("Text", button.transform, key);
         return button;
     }
 

@@ -26,6 +26,7 @@ public abstract class GameTest
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString("systemLanguage", "English");
         UnityEngine.Purchasing.Store.AnswersPaid = false;
         UnityEngine.Random.InitState(7);
         Scenes.Register();

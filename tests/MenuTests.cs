@@ -77,7 +77,23 @@ public class MenuTests : GameTest
         Click("SettingsButton");
         Click("SettingsPanel/ITA");
         Assert.Equal("Italian", LocalizationService.Instance.Localization);
+        Assert.Equal("Impostazioni", Find<Text>("SettingsButton/Text").text);
         Assert.Equal("Auto-Fooding: on", GameObject.Find("Canvas").transform.Find("SettingsPanel/AutoFood/Text").GetComponent<Text>().text);
+    }
+
+    [Fact] // job 24
+    public void TheStatsPanelShowsTheSavedTotals()
+    {
+        foreach ((string key, int value) in new[] { ("NPartite", 2), ("Kills", 7), ("CarteGirate", 31), ("Score", 4), ("Points", 950) })
+            PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.SetFloat("TempoDiGioco", 3900f);
+        OpenMenu();
+        Click("StatsButton");
+        Assert.Contains("StatsPanel\n  Title: Stats\n  GamesLabel: Games played\n  Games: 2\n  KillsLabel: Monsters killed\n  Kills: 7\n"
+            + "  TurnedLabel: Cards turned\n  Turned: 31\n  TimeLabel: Playing time\n  Time: 1h 5min\n  RecordLabel: Record\n  Record: 4\n"
+            + "  PointsLabel: Points\n  Points: 950\n", Output(Program.PrintScreen));
+        Click("StatsPanel/Close");
+        Assert.Null(GameObject.Find("StatsPanel"));
     }
 
     [Fact] // job 4
