@@ -419,7 +419,7 @@ public class GameManager : MonoBehaviour
             expGainedText.SetActive(true);
             expGainedText.GetComponent<Text>().text = "+" + i;
             exp += i;
-            while (exp > expCap)
+            while (exp >= expCap)
             {
                 // Each level-up goes through the LivPlayer setter, which also refills health to
                 // the new maximum.
