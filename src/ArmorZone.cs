@@ -70,7 +70,7 @@ public class ArmorZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoi
         SoundManager.instance.PlaySound(equip);
         // The dragged card is cloned under the slot; the copy, not the original, becomes the
         // equipped card.
-        GameObject myCopy = Instantiate(carta, gameObject.transform) as GameObject;
+        GameObject myCopy = Instantiate(carta, gameObject.transform);
 
         // Everything but the defense badge is made fully transparent, so the equipped card shows
         // only its defense value.

@@ -7,7 +7,6 @@ public class CarteInMano : MonoBehaviour {
     /// </summary>
     public int ConteggioCarte()
     {
-        int conteggio = gameObject.transform.childCount;
-        return conteggio;
+        return gameObject.transform.childCount;
     }
 }

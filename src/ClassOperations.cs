@@ -14,13 +14,11 @@ public class ClassOperations {
         if (time.TotalHours >= 1)
         {
             // TotalHours keeps counting beyond one day, while Minutes is always 0 to 59.
-            string s = string.Format("{0}{1} {2}{3}", (int)time.TotalHours, LocalizationService.Instance.GetTextByKey("hours"), time.Minutes, LocalizationService.Instance.GetTextByKey("minutes"));
-            return s;
+            return string.Format("{0}{1} {2}{3}", (int)time.TotalHours, LocalizationService.Instance.GetTextByKey("hours"), time.Minutes, LocalizationService.Instance.GetTextByKey("minutes"));
         }
         else
         {
-            string s = string.Format("{0}{1}", time.Minutes, LocalizationService.Instance.GetTextByKey("minutes"));
-            return s;
+            return string.Format("{0}{1}", time.Minutes, LocalizationService.Instance.GetTextByKey("minutes"));
         }
     }
 

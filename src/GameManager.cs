@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
     {
         get
         {
-            return 7;
+            return fameMax;
         }
     }
 
@@ -337,7 +337,7 @@ public class GameManager : MonoBehaviour
                 // one consumed.
                 foreach (Transform child in handBoard.transform)
                 {
-                    if (child.GetComponent<DisplayCard>().card.nomeCarta.ToString() == "Food")
+                    if (child.GetComponent<DisplayCard>().card.nomeCarta == "Food")
                     {
                         index = child.GetSiblingIndex();
                     }
@@ -389,23 +389,20 @@ public class GameManager : MonoBehaviour
     //Moltiplicatore Esperienza
     public int MoltiplicatoreExp()
     {
-        int moltiplicatore = 82;
-        return moltiplicatore;
+        return 82;
     }
 
     //Moltiplicatore Esperienza Mode RM
     public int MoltiplicatoreExpRM()
     {
-        int moltiplicatore = 90;
-        return moltiplicatore;
+        return 90;
     }
 
     //Esperienza massima che hai bisogno fare per passare al livello successivo
     public int ExpCap()
     {
         // The experience needed to level up grows linearly: 50 at level 1, 100 at level 2.
-        int val = 50 * livPlayer;
-        return val;
+        return 50 * livPlayer;
     }
 
     //Calcolatore esperienza del personaggio
@@ -557,7 +554,7 @@ public class GameManager : MonoBehaviour
             // otherwise. Of 12 slots, about 8 are filled on average, plus the forced ones.
             if (Random.value < 0.68 || i == carteScala || i == bossCarta)
             {
-                GameObject mainCardTemp = (GameObject)Instantiate(mainCard, cardBoard.transform);
+                GameObject mainCardTemp = Instantiate(mainCard, cardBoard.transform);
                 if (i == carteScala)
                 {
                     if (Mode == 1 && dungeon == pianoFinaleRM)
@@ -609,7 +606,7 @@ public class GameManager : MonoBehaviour
         {
             if (Random.value < 0.68 || i == scalaChiusa || i == chiave)
             {
-                GameObject mainCardTemp = (GameObject)Instantiate(mainCard, cardBoard.transform);
+                GameObject mainCardTemp = Instantiate(mainCard, cardBoard.transform);
                 if (i == scalaChiusa)
                 {
                     mainCardTemp.GetComponent<DisplayCard>().card = closedCards[0];
