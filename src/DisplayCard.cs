@@ -516,9 +516,9 @@ public class DisplayCard : MonoBehaviour
                 // added to Coin.
                 if (gManager.GetComponent<GameManager>().Mode == 0)
                 {
-                    int coin2 = Random.Range(2, 9);
-                    gManager.GetComponent<GameManager>().Coin += coin2;
-                    gManager.GetComponent<GameManager>().InfoTextVariable("coin2", "coin3", coin2);
+                    int monete = Random.Range(2, 9);
+                    gManager.GetComponent<GameManager>().Coin += monete;
+                    gManager.GetComponent<GameManager>().InfoTextVariable("coin2", "coin3", monete);
                     SoundManager.instance.PlaySound(coin);
                     ricompensa = Instantiate(ricompensaPrefab, GameObject.Find("Canvas").transform);
                     // ricompensaTreasure must hold at least four sprites, one for each reward:

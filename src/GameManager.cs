@@ -350,8 +350,8 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    Transform position = handBoard.transform.GetChild(index);
-                    position.GetComponent<UseCard>().Click();
+                    Transform cibo = handBoard.transform.GetChild(index);
+                    cibo.GetComponent<UseCard>().Click();
                     // Fame is decremented after the Food card's own click handler has run. Update
                     // later clamps any negative value to 0.
                     Fame--;
@@ -656,8 +656,8 @@ public class GameManager : MonoBehaviour
         bool ricarica = false;
         do
         {
-            float i2 = Random.Range(0f, maxRarity);
-            if (i2 <= _veryCommon)
+            float tiro = Random.Range(0f, maxRarity);
+            if (tiro <= _veryCommon)
             {
                 // Inside the very common band, slot 0 is chosen 63% of the time and slot 1
                 // otherwise, so this array needs at least two entries.
@@ -670,7 +670,7 @@ public class GameManager : MonoBehaviour
                     result = randomVeryCommonCards[1];
                 }
             }
-            else if (i2 <= _veryCommon + _commonA)
+            else if (tiro <= _veryCommon + _commonA)
             {
                 if (Mode == 0)
                 {
@@ -698,7 +698,7 @@ public class GameManager : MonoBehaviour
                     }
                 }
             }
-            else if (i2 <= _veryCommon + _commonA + _commonB)
+            else if (tiro <= _veryCommon + _commonA + _commonB)
             {
                 if (Mode == 0)
                 {
@@ -709,11 +709,11 @@ public class GameManager : MonoBehaviour
                     result = randomCommonBCardsRM[Random.Range(0, randomCommonBCardsRM.Length)];
                 }
             }
-            else if (i2 <= _veryCommon + _commonA + _commonB + _rare)
+            else if (tiro <= _veryCommon + _commonA + _commonB + _rare)
             {
                 result = randomRareCards[Random.Range(0, randomRareCards.Length)];
             }
-            else if (i2 <= _veryCommon + _commonA + _commonB + _rare + _veryRare)
+            else if (tiro <= _veryCommon + _commonA + _commonB + _rare + _veryRare)
             {
                 if (Mode == 0)
                 {
@@ -724,13 +724,13 @@ public class GameManager : MonoBehaviour
                     result = randomVeryRareCardsRM[Random.Range(0, randomVeryRareCardsRM.Length)];
                 }
             }
-            else if (i2 <= _veryCommon + _commonA + _commonB + _rare + _veryRare + _veryVeryRare)
+            else if (tiro <= _veryCommon + _commonA + _commonB + _rare + _veryRare + _veryVeryRare)
             {
                 result = randomVeryVeryRareCards[Random.Range(0, randomVeryVeryRareCards.Length)];
             }
             else
             {
-                Debug.LogError("ERRORE... Numero uscito: " + i2);
+                Debug.LogError("ERRORE... Numero uscito: " + tiro);
                 return randomCommonACards[0];
             }
 
@@ -805,9 +805,9 @@ public class GameManager : MonoBehaviour
     public void CheckMonster(bool scale)
     {
         stato = States.WAIT;
-        bool niceEffect = false;
-        bool niceEffect2 = false;
-        bool niceEffect3 = false;
+        bool colpoStandardSuonato = false;
+        bool colpoMostroSuonato = false;
+        bool colpoShieldSuonato = false;
         foreach (Transform childCarteScena in cardBoard.transform)
         {
             if (childCarteScena.gameObject.tag == "CarteScena" && childCarteScena.gameObject.GetComponent<DisplayCard>().card.tipo.ToString() == "Mostro" && childCarteScena.gameObject.GetComponent<DisplayCard>().vita > 0 && childCarteScena.gameObject.GetComponent<DisplayCard>().Flipped)
@@ -838,15 +838,15 @@ public class GameManager : MonoBehaviour
                             int attaccoRimasto = Mathf.Abs(shieldFind.gameObject.GetComponent<DisplayCard>().protezione);
                             Vita -= attaccoRimasto;
                             shieldFind.gameObject.GetComponent<DisplayCard>().protezione = 0;
-                            if (!niceEffect3)
+                            if (!colpoShieldSuonato)
                             {
-                                niceEffect3 = true;
+                                colpoShieldSuonato = true;
                                 SoundManager.instance.PlaySound(colpoShield);
                             }
                         }
-                        else if (!niceEffect2)
+                        else if (!colpoMostroSuonato)
                         {
-                            niceEffect2 = true;
+                            colpoMostroSuonato = true;
                             SoundManager.instance.PlaySound(colpoMostro);
                         }
                     }
@@ -854,9 +854,9 @@ public class GameManager : MonoBehaviour
                     {
                         int attaccoMostro = childCarteScena.gameObject.GetComponent<DisplayCard>().attacco;
                         Vita -= attaccoMostro;
-                        if (!niceEffect)
+                        if (!colpoStandardSuonato)
                         {
-                            niceEffect = true;
+                            colpoStandardSuonato = true;
                             colpoMostroStandard.Play();
                         }
                     }
@@ -983,14 +983,14 @@ public class GameManager : MonoBehaviour
     {
         SoundManager.instance.PlaySound(fulmini);
         thunderEffect.SetActive(true);
-        int exp = 0;
+        int expFulmini = 0;
         foreach (Transform childCarteScena in cardBoard.transform)
         {
             if (childCarteScena.gameObject.tag == "CarteScena" && childCarteScena.gameObject.GetComponent<DisplayCard>().Flipped)
             {
                 if (childCarteScena.gameObject.GetComponent<DisplayCard>().card.tipo.ToString() == "Mostro" && childCarteScena.gameObject.GetComponent<DisplayCard>().attacco > 0 && !childCarteScena.gameObject.GetComponent<DisplayCard>().bossRM)
                 {
-                    exp += childCarteScena.gameObject.GetComponent<DisplayCard>().attacco * MoltiplicatoreExp();
+                    expFulmini += childCarteScena.gameObject.GetComponent<DisplayCard>().attacco * MoltiplicatoreExp();
                     childCarteScena.gameObject.GetComponent<DisplayCard>().frontCard.SetActive(false);
                     childCarteScena.gameObject.tag = "CarteNull";
                     Achievements.instance.Killer();
@@ -1008,7 +1008,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
-        Experience(exp);
+        Experience(expFulmini);
         Invoke("ThunderEffectOff", 0.5f);
     }
     void ThunderEffectOff()

@@ -22,7 +22,7 @@ public class MerchantPanel : MonoBehaviour {
     }
 
     // effettua gli acquisti e li aggiunge nelle mano con la solita logica del Potere
-    public void Buy(Card i, int cost) {
+    public void Buy(Card cardToBuy, int cost) {
         // controllo se la mano non ha gia 5 cards
         if(handBoard.GetComponent<CarteInMano>().ConteggioCarte() < 5){
             //prendo numero casuale fra 3-6 per settare il POTERE della carta
@@ -32,12 +32,12 @@ public class MerchantPanel : MonoBehaviour {
 
                 GameObject card = Instantiate(mainCard, handBoard.transform); // genero copia card in mappa
                 // se POTERE = 0 gli do un valore random
-                if(i.potenza == 0){
+                if(cardToBuy.potenza == 0){
                     //N.B. AutoCardGen rimanda max 3-4
-                    i.potenza = Random.Range(3,7);
-                    i.usi=Random.Range(1,4);
+                    cardToBuy.potenza = Random.Range(3,7);
+                    cardToBuy.usi=Random.Range(1,4);
                 }
-                card.GetComponent<DisplayCard>().card=i; // assegno la scheda acquistata
+                card.GetComponent<DisplayCard>().card=cardToBuy; // assegno la scheda acquistata
                 // The tag is what MonsterZone.OnDrop checks to accept the card as an attack.
                 card.gameObject.tag = "CarteInMano"; // setto al gameobject il tag delle carte in mano
                 card.GetComponent<DisplayCard>().InMano=true;

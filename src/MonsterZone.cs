@@ -178,7 +178,7 @@ public class MonsterZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IP
         
 	}
     // -------------------------
-    IEnumerator Attacco(bool b)
+    IEnumerator Attacco(bool puoUccidere)
     {
         // Slash gets a random rotation and is parented to the card, then destroyed when the
         // coroutine ends.
@@ -191,7 +191,7 @@ public class MonsterZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IP
         yield return new WaitForSeconds(0.5f); 
 
         // se c'è un punto vita rimasto il mostro attacca; se non c'è lo elimino e do exp
-        if (this.gameObject.GetComponent<DisplayCard>().vita <= 0 && b)
+        if (this.gameObject.GetComponent<DisplayCard>().vita <= 0 && puoUccidere)
         {
 
             int experience = 0;
